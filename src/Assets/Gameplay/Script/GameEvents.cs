@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GameEvents {
+	//Events
+	public delegate void SetStartHandler();
+	public static event SetStartHandler onSetStart;
+	public static void OnSetStart() {
+		if (onSetStart != null) {
+			onSetStart();
+		}
+	}
+
+	public delegate void SetFinishHandler(PlayerSide winPlayer);
+	public static event SetFinishHandler onSetFinish;
+	public static void OnSetFinish(PlayerSide winPlayer) {
+		if (onSetFinish != null) {
+			onSetFinish(winPlayer);
+		}
+	}
+
+	public delegate void QuestionObtainedHander(List<int> question);
+	public static event QuestionObtainedHander onQuestionObtainedE;
+
+	public static void OnQuestionObtained(List<int> question) {
+		if (onQuestionObtainedE != null) {
+			onQuestionObtainedE(question);
+		}
+	}
+
+	public delegate void QuestionCorrectHandler(PlayerSide playerSide);
+	public static event QuestionCorrectHandler onQuestionCorrectE;
+
+	public static void OnQuestionCorrect(PlayerSide playerSide) {
+		if (onQuestionCorrectE != null) {
+			onQuestionCorrectE(playerSide);
+		}
+	}
+	
+	
+}
