@@ -47,14 +47,14 @@ public class GameTests : IDisposable {
 	public void RightAnswerScoresTheRowLength() {
 		PlayerSide reported = PlayerSide.BOTTOM;
 		GameEvents.QuestionCorrectHandler report = side => reported = side;
-		GameEvents.onQuestionCorrectE += report;
+		GameEvents.onQuestionCorrect += report;
 		game.StartGame();
 		PlayerPanel top = game.topPlayer;
 		Image first = top.questionImages[0];
 		top.OnAnswerClicked(int.Parse(first.name));
 		Assert.Equal(Color.green, first.color);
 		AnswerRow(top);
-		GameEvents.onQuestionCorrectE -= report;
+		GameEvents.onQuestionCorrect -= report;
 		Assert.Equal("2", top.scoreText.text);
 		Assert.DoesNotContain(first, top.questionImages);
 		Assert.True(top.effectHeartPrefab.activeSelf);

@@ -19,21 +19,21 @@ public class GameEvents {
 		}
 	}
 
-	public delegate void QuestionObtainedHander(List<int> question);
-	public static event QuestionObtainedHander onQuestionObtainedE;
+	public delegate void QuestionObtainedHandler(List<int> question);
+	public static event QuestionObtainedHandler onQuestionObtained;
 
 	public static void OnQuestionObtained(List<int> question) {
-		if (onQuestionObtainedE != null) {
-			onQuestionObtainedE(question);
+		if (onQuestionObtained != null) {
+			onQuestionObtained(question);
 		}
 	}
 
 	public delegate void QuestionCorrectHandler(PlayerSide playerSide);
-	public static event QuestionCorrectHandler onQuestionCorrectE;
+	public static event QuestionCorrectHandler onQuestionCorrect;
 
 	public static void OnQuestionCorrect(PlayerSide playerSide) {
-		if (onQuestionCorrectE != null) {
-			onQuestionCorrectE(playerSide);
+		if (onQuestionCorrect != null) {
+			onQuestionCorrect(playerSide);
 		}
 	}
 	
