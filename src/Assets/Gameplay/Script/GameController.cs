@@ -107,8 +107,7 @@ public class GameController : MonoBehaviour {
     public List<int> GetNextQuestion() {
         List<int> list = new List<int>();
         for (int i = 0; i < questionAmount; i++) {
-            int newImage = 1 + Random.Range(0, inputNum);
-            list.Add(newImage);
+            list.Add(1 + Random.Range(0, inputNum));
         }
         return list;
     }
