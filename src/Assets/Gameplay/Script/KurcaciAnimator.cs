@@ -4,8 +4,8 @@ using UnityEngine;
 public class KurcaciAnimator : MonoBehaviour {
     public PlayerSide playerSide;
     void Start() {
-        int _up = playerSide == PlayerSide.TOP ? -1 : 1;
-        float _duration = Random.Range(3.0f, 5.0f);
-        transform.DOLocalMoveY(transform.localPosition.y + 150f * _up, _duration).SetEase(Ease.Linear).SetLoops(40, LoopType.Yoyo);
+        int direction = playerSide == PlayerSide.TOP ? -1 : 1;
+        float duration = Random.Range(3.0f, 5.0f);
+        transform.DOLocalMoveY(transform.localPosition.y + 150f * direction, duration).SetEase(Ease.Linear).SetLoops(40, LoopType.Yoyo);
     }
 }
