@@ -68,7 +68,7 @@ public class GameTests : IDisposable {
 		PlayerPanel bottom = game.bottomPlayer;
 		Image first = bottom.questionImages[0];
 		bottom.OnAnswerClicked(int.Parse(first.name));
-		bottom.OnAnswerClicked(int.Parse(bottom.questionImages[1].name) % 3 + 1);
+		bottom.OnAnswerClicked(int.Parse(bottom.questionImages[1].name) % GameController.inputNum + 1);
 		Assert.Equal(Color.white, first.color);
 		Assert.False(bottom.buttonsParent.gameObject.activeSelf);
 		Assert.Equal(Color.red, bottom.Portrait.color);
